@@ -31,11 +31,11 @@ namespace NITE {
         {
             get
             {
-                IntPtr handle;
+                int handle;
                 int status = SafeNativeMethods.xnvFlowRouter_GetActive(InternalObject, out handle);
                 WrapperUtils.ThrowOnError(status);
 
-                if (handle == IntPtr.Zero) return null;
+                if (handle == 0) return null;
                 return new MessageListener(handle);
             }
             set
@@ -43,7 +43,7 @@ namespace NITE {
                 int status;
                 if (value == null)
                 {
-                    status = SafeNativeMethods.xnvFlowRouter_SetActive(InternalObject, IntPtr.Zero);
+                    status = SafeNativeMethods.xnvFlowRouter_SetActive(InternalObject, 0);
                 }
                 else
                 {

@@ -11,12 +11,12 @@ namespace NITE {
         /// <summary>
         /// Holds a pointer to the MessageGenerator instance.
         /// </summary>
-        private IntPtr id;
+        private int id;
 
         /// <summary>
         /// Gets a reference to the instance.
         /// </summary>
-        public MessageGenerator(IntPtr id) {
+        public MessageGenerator(int id) {
             this.id = id;
         }
 
@@ -24,7 +24,7 @@ namespace NITE {
         protected override void Dispose(bool disposing) {
         }
 
-        public IntPtr InternalObject
+        public int InternalObject
         {
             get { return id; }
         }

@@ -38,12 +38,12 @@ namespace NITE {
         /// <summary>
         /// Holds a pointer to the MessageListener instance.
         /// </summary>
-        private IntPtr id;
+        private int id;
 
         /// <summary>
         /// Gets a reference to the instance.
         /// </summary>
-        public MessageListener(IntPtr id) {
+        public MessageListener(int id) {
             this.id = id;
 
             internalUpdate = new SafeNativeMethods.UpdateCB(InternalUpdate);
@@ -55,7 +55,7 @@ namespace NITE {
 
         protected override void Dispose(bool disposing) {
         }
-        public IntPtr InternalObject
+        public int InternalObject
         {
             get { return id; }
         }

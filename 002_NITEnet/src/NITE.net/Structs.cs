@@ -41,6 +41,18 @@ namespace NITE
     }
 
     /// <summary>
+    /// Holds the id of a point, for OnPointDestroy and the PointArea events.
+    /// </summary>
+    public class IdEventArgs : System.EventArgs
+    {
+        private int id;
+
+        public IdEventArgs(int id) { this.id = id; }
+
+        public int ID { get { return id; } }
+    }
+
+    /// <summary>
     /// Holds parameters for OnPointCreate and OnPointUpdate and OnPointDestroy events.
     /// </summary>
     public class HandIdEventArgs : System.EventArgs
