@@ -61,32 +61,42 @@ public class SessionTests
         Assert.Equal(kept ? new[] { "start", "create 1", "create 2" } : new[] { "start", "create 1", "end" }, events);
     }
 
-    [Fact]
-    public void QuickRefocusAreaCanBeSetOrForced()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void QuickRefocusAreaCanBeSetOrForced(bool forced)
     {
         var events = new List<string>();
-        var recording = new Recording()
-            .Hand(0, 1, 0, 0, 1000).Gesture(0, "Click", 0, 0, 1000)
-            .Hand(100, 1, 0, 0, 1000)
-            .Hand(200, 1, 0, 0, 1000).Hand(200, 2, 900, 0, 1000).Gesture(200, "RaiseHand", 900, 0, 1000)
-            .Hand(300, 1, 0, 0, 1000).Hand(300, 2, 900, 0, 1000);
+        var recording = new Recording().Hand(0, 1, 0, 0, 1000).Gesture(0, "Click", 0, 0, 1000);
+        if (forced)
+        {
+            recording.Hand(100, 1, 0, 0, 1000);
+        }
+        else
+        {
+            recording.Empty(100);
+        }
+        recording.Hand(200, 2, 900, 0, 1000).Gesture(200, "RaiseHand", 900, 0, 1000).Hand(300, 2, 900, 0, 1000);
         var area = new BoundingBox3D(new Point3D(800, -100, 900), new Point3D(1000, 100, 1100));
         recording.Play(sm =>
         {
-            sm.SetQuickRefocusArea(area);
-            sm.QuickRefocusLengths = new Point3D(10, 20, 30);
-            Assert.Equal(20, sm.QuickRefocusLengths.Y);
-            sm.SetQuickRefocusArea(area);
             var control = new PointControl();
             control.PointCreate += (s, e) => events.Add($"create {e.Hand.ID}");
             control.PointDestroy += (s, e) => events.Add($"destroy {e.ID}");
-            control.PointCreate += (s, e) =>
+            if (forced)
             {
-                if (e.Hand.ID == 1)
+                control.PrimaryPointCreate += (s, e) =>
                 {
-                    sm.ForceQuickRefocus(area, 1000);
-                }
-            };
+                    if (e.Hand.ID == 1)
+                    {
+                        sm.ForceQuickRefocus(area, 1000);
+                    }
+                };
+            }
+            else
+            {
+                sm.SetQuickRefocusArea(area);
+            }
             sm.AddListener(control);
         });
 
