@@ -310,7 +310,6 @@ static void area(Obj *o, Msg *m)
         b.max = (P3){ b.max.x + m->focus.x, b.max.y + m->focus.y, b.max.z + m->focus.z };
     }
     Silence sil[MAXH];
-    int n = 0;
     memset(sil, 0, sizeof(sil));
     Msg in = *m;
     m->n = 0;
@@ -327,9 +326,8 @@ static void area(Obj *o, Msg *m)
             s->since = in.time;
             FIRE(o, SILENCED, CbI, s->id);
         }
-        n = i + 1;
     }
-    for (int i = 0; i < n; i++)
+    for (int i = 0; i < in.n; i++)
         if (sil[i].silent && get(o->removeSm) && in.time - sil[i].since > o->removeDelay) {
             lose_point(get(o->removeSm), sil[i].id);
             FIRE(o, SILENT_REMOVED, CbI, sil[i].id);
