@@ -789,11 +789,11 @@ SETF(xnvSessionManager_SetPrimaryStaticTimeout, SM_STATIC_TIMEOUT)
 GETF(xnvSessionManager_GetPrimaryStaticTimeout, SM_STATIC_TIMEOUT)
 GET3(xnvSessionManager_GetPrimaryStaticBoundingBox, SM_SX)
 
-EXPORT int xnvSessionManager_SetQuickRefocusArea(int id, Box area)
+EXPORT int xnvSessionManager_SetQuickRefocusArea(int id, Box *area)
 {
     Obj *o = get(id);
-    if (!o) return BAD;
-    o->area = area;
+    if (!o || !area) return BAD;
+    o->area = *area;
     o->areaSet = 1;
     return 0;
 }

@@ -22,8 +22,13 @@ public class MessageFlowTests
 
         Assert.Equal(new[] { "first on", "first off", "second on" }, events);
         Assert.Equal(second.InternalObject, router.ActiveListener.InternalObject);
+        using (var wrapper = router.ActiveListener)
+        {
+            wrapper.OnDeactivate += (s, e) => events.Add("wrapper off");
+        }
         router.ActiveListener = null;
         Assert.Null(router.ActiveListener);
+        Assert.Equal(new[] { "first on", "first off", "second on", "second off" }, events);
     }
 
     [Fact]

@@ -57,7 +57,7 @@ public class SessionManager : SessionGenerator
 
     public void SetQuickRefocusArea(BoundingBox3D box)
     {
-        var result = SafeNativeMethods.xnvSessionManager_SetQuickRefocusArea(InternalObject, box);
+        var result = SafeNativeMethods.xnvSessionManager_SetQuickRefocusArea(InternalObject, ref box);
         WrapperUtils.ThrowOnError(result);
     }
 

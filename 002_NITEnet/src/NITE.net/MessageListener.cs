@@ -54,6 +54,12 @@ namespace NITE {
         }
 
         protected override void Dispose(bool disposing) {
+            // Drop the native registrations. No status check: a subclass that destroyed its native object
+            // has dropped them already.
+            if (updateHandlers != null) SafeNativeMethods.xnvMessageListener_UnregisterUpdate(id, UpdateHandle);
+            if (activateHandlers != null) SafeNativeMethods.xnvMessageListener_UnregisterActivate(id, ActivateHandle);
+            if (deactivateHandlers != null) SafeNativeMethods.xnvMessageListener_UnregisterDeactivate(id, DeactivateHandle);
+            updateHandlers = null; activateHandlers = null; deactivateHandlers = null;
         }
         public int InternalObject
         {
@@ -114,10 +120,11 @@ namespace NITE {
             }
             remove
             {
+                bool subscribed = updateHandlers != null;
                 UpdateEvent -= value;
 
                 // If this was the last subscriber to this event, unregister.
-                if (updateHandlers == null)
+                if (subscribed && updateHandlers == null)
                 {
                     int status = SafeNativeMethods.xnvMessageListener_UnregisterUpdate(id, UpdateHandle);
                     WrapperUtils.ThrowOnError(status);
@@ -174,10 +181,11 @@ namespace NITE {
             }
             remove
             {
+                bool subscribed = activateHandlers != null;
                 ActivateEvent -= value;
 
                 // If this was the last subscriber to this event, unregister.
-                if (activateHandlers == null)
+                if (subscribed && activateHandlers == null)
                 {
                     int status = SafeNativeMethods.xnvMessageListener_UnregisterActivate(id, ActivateHandle);
                     WrapperUtils.ThrowOnError(status);
@@ -234,10 +242,11 @@ namespace NITE {
             }
             remove
             {
+                bool subscribed = deactivateHandlers != null;
                 DeactivateEvent -= value;
 
                 // If this was the last subscriber to this event, unregister.
-                if (deactivateHandlers == null)
+                if (subscribed && deactivateHandlers == null)
                 {
                     int status = SafeNativeMethods.xnvMessageListener_UnregisterDeactivate(id, DeactivateHandle);
                     WrapperUtils.ThrowOnError(status);

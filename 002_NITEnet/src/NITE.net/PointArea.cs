@@ -99,10 +99,11 @@ namespace NITE {
             }
             remove
             {
+                bool subscribed = pointSilencedHandlers != null;
                 PointSilencedEvent -= value;
 
                 // If this was the last subscriber to this event, unregister.
-                if (pointSilencedHandlers == null)
+                if (subscribed && pointSilencedHandlers == null)
                 {
                     int status = SafeNativeMethods.xnvPointArea_UnregisterFromPointSilenced(
                         InternalObject, PointSilencedHandle);
@@ -162,10 +163,11 @@ namespace NITE {
             }
             remove
             {
+                bool subscribed = pointRevivedHandlers != null;
                 PointRevivedEvent -= value;
 
                 // If this was the last subscriber to this event, unregister.
-                if (pointRevivedHandlers == null)
+                if (subscribed && pointRevivedHandlers == null)
                 {
                     int status = SafeNativeMethods.xnvPointArea_UnregisterFromPointRevived(
                         InternalObject, PointRevivedHandle);
@@ -225,10 +227,11 @@ namespace NITE {
             }
             remove
             {
+                bool subscribed = silentPointRemovedHandlers != null;
                 SilentPointRemovedEvent -= value;
 
                 // If this was the last subscriber to this event, unregister.
-                if (silentPointRemovedHandlers == null)
+                if (subscribed && silentPointRemovedHandlers == null)
                 {
                     int status = SafeNativeMethods.xnvPointArea_UnregisterFromSilentPointRemoved(
                         InternalObject, SilentPointRemovedHandle);

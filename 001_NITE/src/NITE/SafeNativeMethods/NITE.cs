@@ -31,7 +31,7 @@ namespace NITE
         public static extern XnStatus xnvSessionManager_GetQuickRefocusTimeout(int id, out Int32 pnMilliseconds);
 
         [DllImport(SafeNativeMethods.NITELibraryName)]
-        public static extern XnStatus xnvSessionManager_SetQuickRefocusArea(int id, BoundingBox3D pArea);
+        public static extern XnStatus xnvSessionManager_SetQuickRefocusArea(int id, ref BoundingBox3D pArea);
 
         [DllImport(SafeNativeMethods.NITELibraryName)]
         public static extern XnStatus xnvSessionManager_SetQuickRefocusAreaByLength(int id, float fX, float fY, float fZ);
