@@ -69,8 +69,7 @@ public class SessionManager : SessionGenerator
             var result = SafeNativeMethods.xnvSessionManager_GetQuickRefocusArea(InternalObject, ref dX, ref dY, ref dZ);
             WrapperUtils.ThrowOnError(result);
 
-            Point3D pnt = new Point3D(dX, dY, dZ);
-            return pnt;
+            return new Point3D(dX, dY, dZ);
         }
         set
         {
