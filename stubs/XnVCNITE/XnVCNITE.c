@@ -1,8 +1,8 @@
 /*
  * Stand-in for NITE's C library (libXnVCNITE_1_3_1.so), which can't be had here. It exports every
- * function that SafeNativeMethods declares and runs the rules of shared/stand-ins.md on the frames
- * that the OpenNI stand-in (stubs/OpenNI) plays back from a recording. A real install uses NITE's
- * native library in its place.
+ * function that SafeNativeMethods declares and computes sessions, hand points, filters, detectors and
+ * sliders from the frames that the OpenNI stand-in (stubs/OpenNI) plays back from a recording. A real
+ * install uses NITE's native library in its place.
  *
  * The context's frame (Context.ToNative()), the layout that stubs/OpenNI/OpenNI.cs writes:
  *     int time;                                    ms
